@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DisableOnStart : MonoBehaviour
+{
+	private void Awake()
+	{
+		// Awake runs only once, so after being switched on the object stays visible.
+		base.gameObject.SetActive(false);
+	}
+
+	private void Update()
+	{
+	}
+}
