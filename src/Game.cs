@@ -620,6 +620,12 @@ public class Game : MonoBehaviour {
 				sprPoliceBar.transform.parent.gameObject.SetActive (false);
 				bustedMeter = 0;
 			}
+			// One chase at a time, the next a stretch after the last one started or its police car
+			// crashed.
+			if (!chaseActive && distanceTraveled > policeDistance + policeStartOffset) {
+				policeDistance = distanceTraveled;
+				StartCoroutine (AddPolice (3f));
+			}
 		}
 		// Ten seconds (bustedDelay) of continuous police presence ends the run as busted. The
 		// meter resets only once the police bar is hidden again.
@@ -936,8 +942,12 @@ public class Game : MonoBehaviour {
 	public void TurnRightReleased(){
 	}
 	public void SwipeLeft(){
+		carScript.MoveLeft ();
+		swiped = true;
 	}
 	public void SwipeRight(){
+		carScript.MoveRight ();
+		swiped = true;
 	}
 
 	/// <summary>
@@ -1203,7 +1213,7 @@ public class Game : MonoBehaviour {
 		if (!gameOver) {
 			if (X.i.gameMode == RaceMode.RACE) {
 				raceDuration = gameDuration;
-				if (PlayerPrefs.GetInt ("league_" + X.i.league) > GetPlayerRacePosition ()) {
+				if (PlayerPrefs.GetInt ("league_" + X.i.league, 6) > GetPlayerRacePosition ()) {
 					PlayerPrefs.SetInt ("league_" + X.i.league, GetPlayerRacePosition ());
 				}
 				if (PlayerPrefs.GetFloat ("league_time_" + X.i.league) > raceDuration) {

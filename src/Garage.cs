@@ -1209,6 +1209,7 @@ public class Garage : MonoBehaviour
 				X.i.palette4Owned[carSelected,buyColorID] = true ;
 				X.i.playerCars[carSelected].palette4Selected = buyColorID ;
 			}
+			SetOwnedColors() ;
 			X.i.SaveGame() ;
 			UpdatePaletteSelection() ;
 		}else{

@@ -137,7 +137,7 @@ public class PlayerCar : MonoBehaviour {
 	}
 
 	public void SetPartColor (CarPart part, Color _color, bool preview) {
-		if(part == CarPart.BODY1){
+		if(part == CarPart.BODY){
 			bodyColor = _color;
 			Material mat = carBody.material;
 			// On non-HIGH quality, colour is scaled by 1.5, e.g. (0.4,0.2,0.2) becomes

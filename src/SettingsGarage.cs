@@ -29,6 +29,7 @@ public class SettingsGarage : UIItem
 			X.i.ResumeMusic();
 		else
 			X.i.StopMusic();
+		X.i.SaveSettings();
 	}
 	
 	public void SoundsClick ()
@@ -38,5 +39,6 @@ public class SettingsGarage : UIItem
 		
 		// Sound effects are muted by switching off the whole Fabric object.
 		X.i.fabricPrefab.SetActive(X.i.sounds);
+		X.i.SaveSettings();
 	}
 }
