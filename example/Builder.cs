@@ -107,6 +107,7 @@ public static class Builder {
 		PaintController paint = Panel<PaintController> (ui, "paint", new Vector3 (-3f, 0f, 0f));
 		garage.paintController = paint;
 		paint.btnBody = Add<tk2dUIToggleButton> (paint.transform, "btn_body");
+		paint.btnBody.IsOn = true;
 		paint.btnFacility = Add<tk2dUIToggleButton> (paint.transform, "btn_facility");
 		paint.btnWidow = Add<tk2dUIToggleButton> (paint.transform, "btn_window");
 		paint.btnRims = Add<tk2dUIToggleButton> (paint.transform, "btn_rims");
