@@ -24,6 +24,7 @@ public static class Program {
 				Console.WriteLine (Run (line));
 			}
 		}
+		PlayerPrefs.Save ();
 	}
 
 	/// <summary>

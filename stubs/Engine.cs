@@ -69,9 +69,11 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Host side: drops every object and starts time again, as a fresh run of the player.
+		/// Host side: drops every object and starts time again, as a fresh run of the player. The
+		/// PlayerPrefs are saved first, as quitting does.
 		/// </summary>
 		public static void Reset () {
+			PlayerPrefs.Save ();
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
 			}

@@ -15,6 +15,7 @@ public static class Play {
 	/// saved: PlayerPrefs lines ("int\tT_1\t1") written before the start, as an earlier run would.
 	/// </summary>
 	public static void Start (params string[] saved) {
+		Engine.Reset ();
 		File.WriteAllLines (file, saved);
 		Restart ();
 	}

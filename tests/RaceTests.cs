@@ -125,4 +125,129 @@ public class RaceTests {
 		Assert.Equal ("133", Play.Text ("league_1/ButtonGraphics/gameModeItem/first_prize/first_prize_value"));
 		Assert.Equal (time, Play.Text ("league_1/ButtonGraphics/gameModeItem/best_time/best_time_value"));
 	}
+
+	[Fact]
+	public void PauseFreezesTheRaceUntilCloseAndTheResultScreenRetriesOrReturns () {
+		Game game = Play.Endless ();
+		Play.Drive (60);
+		Play.Run ("key Escape");
+		Play.Drive (30);
+		Assert.True (X.i.gamePaused);
+		Assert.Equal (0f, Time.timeScale);
+		Assert.True (game.settings.activeSelf);
+		Assert.Equal (0.8f, game.darkBG.GetAlpha (), 3);
+		float z = game.carScript.transform.position.z;
+		Play.Run ("send settings MusicClick");
+		Play.Drive (30);
+		Assert.Equal (z, game.carScript.transform.position.z);
+		Assert.False (X.i.music);
+		Play.Run ("send settings Close");
+		Play.Drive (30);
+		Assert.False (X.i.gamePaused);
+		Assert.False (game.settings.activeSelf);
+		Assert.True (game.carScript.transform.position.z > z + 5);
+
+		Play.Drive (1, Play.PlantTraffic (2, 12, 0));
+		Play.Drive (200);
+		Play.Run ("send Game(Clone) RestartGame");
+		Play.Frames (2);
+		Assert.NotSame (game, X.i.gameScript);
+		Assert.Equal (1f, Time.timeScale);
+		Play.Run ("send Game(Clone) ModeGarage");
+		Play.Frames (2);
+		Assert.NotNull (GameObject.Find ("Garage(Clone)"));
+		Assert.Null (GameObject.Find ("Game(Clone)"));
+	}
+
+	[Fact]
+	public void CalibratingAveragesThreeSecondsOfTilt () {
+		Game game = Play.Endless ();
+		Play.Run ("tilt 0.25");
+		Play.Run ("send Game(Clone) Calibrate");
+		Assert.Equal (LocalizationManager.i.GetText ("CALIBRATING"), game.calibratingText.text);
+		Play.Drive (210);
+		Assert.Equal (-0.25f, X.i.accCalibarationVal, 3);
+		Assert.Equal (LocalizationManager.i.GetText ("CALIBRATED"), game.calibratingText.text);
+		Play.Drive (130);
+		Assert.False (game.calibratingWindow.activeSelf);
+	}
+
+	[Fact]
+	public void ChaseAndBarrierModesBringTheirOwnRoads () {
+		Play.StartInGarage ();
+		Play.Frames (2);
+		Play.Run ("send Garage(Clone) SetGameMode2");
+		Play.Run ("send Garage(Clone) SetLocation3");
+		Play.Frames (1);
+		Assert.Equal (RaceMode.CHASE, X.i.gameMode);
+		Assert.False (X.i.gameScript.timeLeftObj.activeSelf);
+
+		foreach (RaceMode mode in new[] { RaceMode.BARRIER_1, RaceMode.BARRIER_2 }) {
+			Play.StartInGarage ();
+			Play.Run ("set X X.gameMode " + mode);
+			Play.Frames (2);
+			Play.Run ("send Garage(Clone) SetLocation2");
+			Game game = X.i.gameScript;
+			game.timeLeft = 1000;
+			DriveUntil (() => Array.Exists (game.barrierPool, b => b.gameObject.activeSelf));
+			Barrier barrier = Array.Find (game.barrierPool, b => b.gameObject.activeSelf);
+			int blocks = 0;
+			foreach (Transform block in barrier.transform) {
+				blocks += block.gameObject.activeSelf ? 1 : 0;
+			}
+			Assert.Equal (mode == RaceMode.BARRIER_1 ? 4 : 1, blocks);
+		}
+	}
+
+	[Fact]
+	public void SegmentsAreKeptAheadWithDecorAndSwitchedOffBehind () {
+		Game game = Play.Endless ();
+		Play.Drive (600);
+		float camera = game.cameraTransform.position.z, furthest = 0;
+		int active = 0;
+		foreach (Transform child in game.transform) {
+			Segment segment = child.gameObject.GetComponent<Segment> ();
+			if (segment != null && child.gameObject.activeSelf) {
+				active++;
+				furthest = Math.Max (furthest, child.position.z);
+				Assert.True (child.position.z >= camera - game.segmentLength);
+				Assert.True (segment.objMeadowLeft.activeSelf);
+				int houses = 0;
+				foreach (Transform house in child.FindChild ("meadow_right/houses")) {
+					houses += house.gameObject.activeSelf ? 1 : 0;
+				}
+				Assert.Equal (1, houses);
+			}
+		}
+		Assert.True (furthest > camera + 3 * game.segmentLength);
+		Assert.True (active < 10);
+	}
+
+	[Fact]
+	public void ScoreTextsRiseAndFadeAndTheDialsFollowTheCar () {
+		Game game = Play.Endless ();
+		Play.Drive (120);
+		Play.Drive (80, Play.PlantTraffic (3, 15, 10));
+		ScoreFade score = Array.Find (game.scoreFade, s => s.gameObject.activeSelf);
+		float y = score.transform.localPosition.y, alpha = score._txt.color.a;
+		Play.Drive (10);
+		Assert.True (score.transform.localPosition.y > y);
+		Assert.True (score._txt.color.a < alpha);
+		Assert.Equal (game.carScript.nitroLevel / game.carScript.nitroCapacity, game.nitroDepthProgress.progress);
+		Assert.True (game.multyDepthProgress.progress > 0);
+		Transform combo = GameObject.Find ("combo").transform;
+		Assert.Equal (new Vector3 (5, 2, 0), combo.localPosition);
+		Play.Drive (70);
+		Assert.False (score.gameObject.activeSelf);
+		Play.Drive (240);
+		Assert.Equal (new Vector3 (8, 2, 0), combo.localPosition);
+		Assert.Equal ("FPS 60", game.fps.text);
+		Assert.Equal (135 - game.carScript.RB.velocity.z * 2, game.rpmIndicator.eulerAngles.z, 0);
+
+		game.txtBusted.SetActive (true);
+		Transform busted = game.txtBusted.transform;
+		Assert.Equal (10, busted.localScale.x);
+		Play.Drive (30);
+		Assert.Equal (1, busted.localScale.x);
+	}
 }

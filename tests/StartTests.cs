@@ -14,4 +14,11 @@ public class StartTests {
 		Assert.NotNull (GameObject.Find ("Garage(Clone)"));
 		Assert.Null (GameObject.Find ("Game(Clone)"));
 	}
+
+	[Fact]
+	public void RaceTimesShowMinutesSecondsAndHundredths () {
+		Play.StartInGarage ();
+		Assert.Equal ("1:05.30", X.i.FormatFloatToRaceTime (65.3f));
+		Assert.Equal ("0:09.05", X.i.FormatFloatToRaceTime (9.049f));
+	}
 }
