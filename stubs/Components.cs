@@ -60,14 +60,10 @@ namespace UnityEngine {
 	}
 
 	public class Collision {
-		public Collider collider;
+		public GameObject gameObject;
 
-		public Collision (Collider collider) {
-			this.collider = collider;
-		}
-
-		public GameObject gameObject {
-			get { return collider.gameObject; }
+		public Collision (GameObject gameObject) {
+			this.gameObject = gameObject;
 		}
 	}
 
@@ -268,14 +264,11 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public AudioClip clip;
 		public bool loop;
-		public bool isPlaying { get; private set; }
 
 		public void Play () {
-			isPlaying = clip != null;
 		}
 
 		public void Stop () {
-			isPlaying = false;
 		}
 
 		public void PlayOneShot (AudioClip clip, float volumeScale) {

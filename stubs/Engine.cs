@@ -180,7 +180,7 @@ namespace UnityEngine {
 		/// script. Private script fields keep the values that the script's own initializers give.
 		/// </summary>
 		static IEnumerable<FieldInfo> SerializedFields (Type type) {
-			for (Type t = type; t != typeof (MonoBehaviour) && t != typeof (Behaviour) && t != typeof (Component); t = t.BaseType) {
+			for (Type t = type; t != typeof (MonoBehaviour) && t != typeof (Component); t = t.BaseType) {
 				bool engineType = t.Assembly == typeof (Engine).Assembly;
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if ((engineType || f.IsPublic) && !f.IsInitOnly && !f.IsDefined (typeof (NonSerializedAttribute), false)) {
@@ -349,7 +349,7 @@ namespace UnityEngine {
 		/// </summary>
 		static void Contact (Collider a, Collider b, string message) {
 			foreach (Collider[] pair in new Collider[][] { new Collider[] { a, b }, new Collider[] { b, a } }) {
-				object arg = message == "OnCollisionEnter" ? (object)new Collision (pair [1]) : pair [1];
+				object arg = message == "OnCollisionEnter" ? (object)new Collision (pair [1].gameObject) : pair [1];
 				HashSet<GameObject> targets = new HashSet<GameObject> { pair [0].gameObject };
 				if (pair [0].attachedRigidbody != null) {
 					targets.Add (pair [0].attachedRigidbody.gameObject);

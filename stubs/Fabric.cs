@@ -30,9 +30,5 @@ namespace Fabric {
 		public void SetParameter (string eventName, string parameterName, float value) {
 			parameters [eventName + "/" + parameterName] = value;
 		}
-
-		public bool IsEventActive (string eventName) {
-			return playing.Contains (eventName);
-		}
 	}
 }
