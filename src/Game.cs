@@ -1213,6 +1213,7 @@ public class Game : MonoBehaviour {
 		if (!gameOver) {
 			if (X.i.gameMode == RaceMode.RACE) {
 				raceDuration = gameDuration;
+				// A league not raced yet counts as sixth, so that its first race saves a place.
 				if (PlayerPrefs.GetInt ("league_" + X.i.league, 6) > GetPlayerRacePosition ()) {
 					PlayerPrefs.SetInt ("league_" + X.i.league, GetPlayerRacePosition ());
 				}

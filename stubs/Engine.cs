@@ -84,6 +84,7 @@ namespace UnityEngine {
 			frameCount = 0;
 			time = 0f;
 			Time.timeScale = 1f;
+			tk2dUIManager.Instance.InputEnabled = true;
 			quitRequested = false;
 			Input.EndFrame ();
 		}
