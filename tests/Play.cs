@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -33,7 +34,7 @@ public static class Play {
 	/// A run past both tutorials.
 	/// </summary>
 	public static void StartInGarage (params string[] saved) {
-		Start (Saved (saved, "int\tT_1\t1", "int\tT_2\t1"));
+		Start (saved.Concat (new[] { "int\tT_1\t1", "int\tT_2\t1" }).ToArray ());
 	}
 
 	/// <summary>
@@ -52,13 +53,6 @@ public static class Play {
 	/// Car 7 bought and its speed upgraded to the top: 66 units/s.
 	/// </summary>
 	public static string[] fastCar = { "int\tplayerCars[7].owned\t1", "int\tplayerCars[7].upgradeSpeed\t3" };
-
-	public static string[] Saved (string[] saved, params string[] more) {
-		string[] all = new string[saved.Length + more.Length];
-		saved.CopyTo (all, 0);
-		more.CopyTo (all, saved.Length);
-		return all;
-	}
 
 	public static string Run (string command) {
 		return Program.Run (command);
