@@ -235,7 +235,9 @@ public class X : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Also called from the result screen, where time has slowed to 0.
+	/// Also called from the result screen, where time has slowed to 0. As a scene load does, the
+	/// old garage and race go at the end of this frame and the race comes in the next, once every
+	/// handler of the click has finished.
 	/// </summary>
 	public void StartGame(){
 		if (garageScript != null) {
@@ -246,6 +248,11 @@ public class X : MonoBehaviour {
 		}
 		SetTimeScale (1);
 		gamePaused = false;
+		StartCoroutine (LoadRace ());
+	}
+
+	IEnumerator LoadRace(){
+		yield return null;
 		gameScript = (Instantiate (gamePrefab, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<Game> ();
 	}
 

@@ -32,6 +32,8 @@ namespace UnityEngine {
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.smoothDeltaTime = Time.deltaTime;
 			time += Time.deltaTime;
+			// What the host destroyed between frames (a click's handler) goes before this frame.
+			DestroyPending ();
 			StepPhysics ();
 			foreach (Component c in Live ()) {
 				if (!c.started) {
@@ -54,6 +56,12 @@ namespace UnityEngine {
 					Call (c, "LateUpdate");
 				}
 			}
+			DestroyPending ();
+			PlayerPrefs.Save ();
+			Input.EndFrame ();
+		}
+
+		static void DestroyPending () {
 			foreach (GameObject go in objects.ToArray ()) {
 				if (go.pendingDestroy && !go.destroyed) {
 					go.active = false;
@@ -64,8 +72,6 @@ namespace UnityEngine {
 			}
 			objects.RemoveAll (go => go.destroyed);
 			scripts.RemoveAll (c => c.IsDestroyed ());
-			PlayerPrefs.Save ();
-			Input.EndFrame ();
 		}
 
 		/// <summary>

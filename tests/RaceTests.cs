@@ -115,6 +115,7 @@ public class RaceTests {
 		Assert.Equal (800, X.i.coins);
 		Assert.Equal (1, PlayerPrefs.GetInt ("league_1"));
 		string time = Play.Text ("race/time/value");
+		Assert.Matches (@"^0:\d\d\.\d\d$", time);
 		Assert.Equal (X.i.FormatFloatToRaceTime (PlayerPrefs.GetFloat ("league_time_1")), time);
 		Assert.Equal (133, X.i.racePrize [0, 0]);
 

@@ -51,7 +51,7 @@ public class TutorialTests {
 	}
 
 	[Fact]
-	public void TheGarageTutorialGivesCoinsBuysCarZeroUpgradesAndEnds () {
+	public void TheGarageTutorialGivesCoinsBuysCarZeroUpgradesAndEndsInAPlainRace () {
 		Play.Start ("int\tT_1\t1");
 		Play.Frames (150);
 		Assert.Equal (Tutorial (7), Screen ());
@@ -85,9 +85,11 @@ public class TutorialTests {
 		Act ("StartGame", "Garage(Clone)");
 		Play.Frames (60);
 		Assert.False (X.SaveGetBool ("T_2"));
-		Play.Run ("send TutorialScreen(Clone) TutorialActionPressed");
+		Act ("SetGameMode1", "Garage(Clone)");
+		Play.Frames (2);
 		Assert.True (X.SaveGetBool ("T_2"));
 		Assert.Equal (-1, X.i.tutorialStep);
 		Assert.Equal (4253 - 4000 - 150, X.i.coins);
+		Assert.True (X.i.gameScript.btnTurnRight.activeSelf);
 	}
 }
