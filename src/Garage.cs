@@ -1102,8 +1102,7 @@ public class Garage : MonoBehaviour
 	
 	/// <summary>
 	/// part 0 is speed, 1 is handling and 2 is nitro. Returns false without a dialog when the part
-	/// is already at max. Any other part number, or too few coins, opens the no-money dialog. Coins
-	/// are not saved here.
+	/// is already at max. Any other part number, or too few coins, opens the no-money dialog.
 	/// </summary>
 	public bool Upgrade(int part)
 	{
@@ -1154,6 +1153,8 @@ public class Garage : MonoBehaviour
 		if(!success)
 		{
 			NoMoneyDialog() ;
+		}else{
+			X.i.SaveGame() ;
 		}
 		X.i.garageScript.UpdatePrices() ;
 		return success ;

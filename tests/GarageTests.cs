@@ -134,6 +134,10 @@ public class GarageTests {
 		}
 		Assert.Equal ("MAX.", Play.Text ("braking/button/price"));
 		Play.Run ("send upgrade UpgradeHandling");
+		int left = X.i.coins;
+		Play.Restart ();
+		Assert.Equal (left, X.i.coins);
+		Play.Frames (2);
 		Play.Run ("send Garage(Clone) SetGameMode1");
 		Play.Frames (1);
 		PlayerCarLow car = X.i.gameScript.carScript;
