@@ -7,7 +7,7 @@ using UnityEngine;
 public class PlayerCarData {
 	public bool owned;
 	public int upgradeSpeed, upgradeHandling, upgradeNitro;
-	public int rimsSelected = 1;
+	public int rimsSelected;
 	public int palette1Selected, palette2Selected, palette3Selected, palette4Selected;
-	public Color colorBody = Color.white, colorBody2 = Color.white, colorGlass = Color.white, colorRims = Color.white;
+	public Color colorBody, colorBody2, colorGlass, colorRims;
 }

@@ -15,7 +15,6 @@ public class Wehicle : MonoBehaviour {
 	[HideInInspector ]public bool nitroActive;
 	protected bool paused;
 
-	Direction direction;
 	float speed;
 	Game game;
 	float steeringFactor = 1f;
@@ -98,7 +97,6 @@ public class Wehicle : MonoBehaviour {
 	public void SetWehicleProperties(WehicleType type, int lane, Direction direction, float speed, Game game){
 		wehicleType = type;
 		this.lane = lane;
-		this.direction = direction;
 		this.speed = speed;
 		this.game = game;
 		transform.position = new Vector3 (laneX [lane], transform.position.y, transform.position.z);

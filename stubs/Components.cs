@@ -6,14 +6,13 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool isKinematic;
 
 		/// <summary>
-		/// A continuous force: the velocity changes by force / mass over the frame.
+		/// A continuous force on a body of mass 1: the velocity changes by force over the frame.
 		/// </summary>
 		public void AddForce (Vector3 force) {
-			velocity += force / mass * Time.deltaTime;
+			velocity += force * Time.deltaTime;
 		}
 
 		public void AddForce (float x, float y, float z) {
@@ -45,7 +44,6 @@ namespace UnityEngine {
 	/// An axis-aligned box: the object's rotation is not applied.
 	/// </summary>
 	public class BoxCollider : Collider {
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		internal override bool Overlaps (Collider other) {
@@ -53,7 +51,7 @@ namespace UnityEngine {
 			if (box == null) {
 				return false;
 			}
-			Vector3 a = transform.TransformPoint (center), b = box.transform.TransformPoint (box.center);
+			Vector3 a = transform.position, b = box.transform.position;
 			Vector3 ha = Vector3.Scale (size, transform.lossyScale) / 2f, hb = Vector3.Scale (box.size, box.transform.lossyScale) / 2f;
 			return Mathf.Abs (a.x - b.x) < Mathf.Abs (ha.x) + Mathf.Abs (hb.x) && Mathf.Abs (a.y - b.y) < Mathf.Abs (ha.y) + Mathf.Abs (hb.y) && Mathf.Abs (a.z - b.z) < Mathf.Abs (ha.z) + Mathf.Abs (hb.z);
 		}
@@ -85,9 +83,7 @@ namespace UnityEngine {
 
 	public enum RenderingPath {
 		UsePlayerSettings = -1,
-		VertexLit = 0,
-		Forward = 1,
-		DeferredShading = 3
+		VertexLit = 0
 	}
 
 	public static class RenderSettings {

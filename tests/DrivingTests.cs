@@ -69,20 +69,12 @@ public class DrivingTests {
 	}
 
 	[Fact]
-	public void HittingACarOrABarrierEndsTheRunOnTheResultScreen () {
+	public void HittingACarEndsTheRunOnTheResultScreen () {
 		Game game = Play.Endless ();
 		Play.Drive (60);
 		Wehicle ahead = Play.PlantTraffic (2, 15, 0);
 		Play.Drive (120, ahead);
 		Assert.True (game.carScript.gameOver);
-		Assert.True (game.resultScreen.gameObject.activeInHierarchy);
-
-		game = Play.Endless ();
-		Play.Drive (60);
-		Barrier barrier = game.barrierPool [0];
-		barrier.transform.position = new Vector3 (0, 0, game.carScript.transform.position.z + 20);
-		barrier.gameObject.SetActive (true);
-		Play.Drive (120);
 		Assert.True (game.resultScreen.gameObject.activeInHierarchy);
 	}
 

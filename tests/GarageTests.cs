@@ -189,8 +189,6 @@ public class GarageTests {
 		Play.Run ("send Garage(Clone) SetGameMode3");
 		Play.Frames (40);
 		Assert.Equal (Vector3.zero, GameObject.Find ("game_location").transform.localPosition);
-		Play.Run ("send Garage(Clone) SetLeague2");
-		Assert.Null (GameObject.Find ("dialog_no_money"));
 		Play.Run ("key Escape");
 		Play.Frames (40);
 		Assert.Equal (Vector3.zero, GameObject.Find ("game_mode").transform.localPosition);

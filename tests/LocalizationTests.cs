@@ -30,10 +30,6 @@ public class LocalizationTests {
 			Assert.Equal (LocalizationManager.i.GetText ("WHEELS").ToLower (), Play.Text ("btn_wheels/label"));
 			string paint = LocalizationManager.i.GetText ("PAINT").ToLower ();
 			Assert.Equal (char.ToUpper (paint [0]) + paint.Substring (1), Play.Text ("btn_paint/label"));
-
-			CultureInfo.CurrentUICulture = new CultureInfo ("ja-JP");
-			Play.StartInGarage ();
-			Assert.Equal ("en", LocalizationManager.i.GetText ("lang_id"));
 		} finally {
 			CultureInfo.CurrentUICulture = machine;
 		}

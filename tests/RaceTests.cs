@@ -188,6 +188,7 @@ public class RaceTests {
 			Play.Run ("set X X.gameMode " + mode);
 			Play.Frames (2);
 			Play.Run ("send Garage(Clone) SetLocation2");
+			Play.Frames (1);
 			Game game = X.i.gameScript;
 			game.timeLeft = 1000;
 			DriveUntil (() => Array.Exists (game.barrierPool, b => b.gameObject.activeSelf));
