@@ -394,10 +394,10 @@ public class Game : MonoBehaviour {
 		if (carScript.transform.position.z < raceDistance) {
 			raceProgressCarPositions [4].transform.localPosition = Vector3.left * center + 
 											Vector3.right * (width * (carScript.transform.position.z / raceDistance));
+			// The player marker sits at -0.051, slightly nearer than the opponents at -0.05, so it
+			// draws on top.
+			raceProgressCarPositions [4].transform.Translate (0f, 0f, -0.051f);
 		}
-		// The player marker sits at -0.051, slightly nearer than the opponents at -0.05, so it
-		// draws on top.
-		raceProgressCarPositions [4].transform.Translate (0f, 0f, -0.051f);
 		for (int i = 0; i < 4; i++) {
 			if (opponentPool [i].transform.position.z < raceDistance) {
 				raceProgressCarPositions [i].transform.localPosition = Vector3.left * center + 
@@ -409,7 +409,7 @@ public class Game : MonoBehaviour {
 
 	void UpdateScreenShake(){
 		if (screenShake>0) {
-			cameraTransform.localPosition = (cameraTransform.localPosition + Random.insideUnitSphere * shakeAmount) * Time.timeScale;
+			cameraTransform.localPosition = cameraTransform.localPosition + Random.insideUnitSphere * shakeAmount * Time.timeScale;
 			screenShake -= Time.deltaTime * decreaseFactor;
 		}else{
 			screenShake = 0;
@@ -890,9 +890,9 @@ public class Game : MonoBehaviour {
 			// When coasting above 0.3, speed decays by 10% per second.
 			playerSpeed -= Time.deltaTime * playerSpeed *0.1f;
 		}
-		distanceTraveledUI += carScript.RB.velocity.z;
+		distanceTraveledUI += carScript.RB.velocity.z * Time.deltaTime;
 		if (carScript.RB.velocity.z > 50) {
-			highSpeedUI += carScript.RB.velocity.z;
+			highSpeedUI += carScript.RB.velocity.z * Time.deltaTime;
 		}
 
 		// The needle sweeps down from 135 degrees, 2 degrees per unit/s. For example, 40 units/s
@@ -1024,7 +1024,7 @@ public class Game : MonoBehaviour {
 		// The spawn point is three segments (96 units) past the camera's travel, corrected by the
 		// camera's starting z.
 		float z = (segmentLength * 3) - cameraOffset + distanceTraveled;
-		while (newLine == lastLane && !IsOpponentInSpawnZone (newLine)) {
+		while (newLine == lastLane || IsOpponentInSpawnZone (newLine)) {
 			newLine = UnityEngine.Random.Range (0, carScript.laneX.Length);
 		}
 		trafficPool [index].GetComponent<Wehicle> ().SetWehicleProperties (WehicleType.TRAFFIC, newLine, Direction.NORMAL, carScript.GetTargetSpeed() * 0.5f, this);
@@ -1211,6 +1211,7 @@ public class Game : MonoBehaviour {
 	public void GameOver(){
 		// The guard makes records save and the result screen start only once per run.
 		if (!gameOver) {
+			resultDistanceTraveled = carScript.transform.position.z;
 			if (X.i.gameMode == RaceMode.RACE) {
 				raceDuration = gameDuration;
 				// A league not raced yet counts as sixth, so that its first race saves a place.
@@ -1220,8 +1221,8 @@ public class Game : MonoBehaviour {
 				if (PlayerPrefs.GetFloat ("league_time_" + X.i.league) > raceDuration) {
 					PlayerPrefs.SetFloat ("league_time_" + X.i.league, raceDuration);
 				}
-			} else if(PlayerPrefs.GetFloat("bestScoreEndless") < resultDistanceTraveled) {
-				PlayerPrefs.SetFloat ("bestScoreEndless", resultDistanceTraveled);
+			} else if(PlayerPrefs.GetInt("bestScoreEndless") < Mathf.RoundToInt (resultDistanceTraveled)) {
+				PlayerPrefs.SetInt ("bestScoreEndless", Mathf.RoundToInt (resultDistanceTraveled));
 			}
 			
 			gameOver = true;

@@ -99,6 +99,7 @@ public class Garage : MonoBehaviour
 	private float lastRotation ;
 	private float rotationSpeed; 
 	private bool showingBG;
+	private IEnumerator showBG;
 	
 	void Awake () 
 	{
@@ -119,7 +120,8 @@ public class Garage : MonoBehaviour
 		spriteFG.gameObject.SetActive(true) ;
 		spriteFG.initLists() ;
 		spriteFG.setAlpha(0f) ;
-		StartCoroutine(ShowBG()) ;
+		showBG = ShowBG() ;
+		StartCoroutine(showBG) ;
 		
 		lockedCarAlpha.initLists() ;
 		lockedCarAlpha.gameObject.SetActive(false) ;
@@ -745,9 +747,7 @@ public class Garage : MonoBehaviour
 			buyColor.CloseWindow() ;
 			if(showingBG)
 			{
-				// StopCoroutine is given a new enumerator here, so it does not reference the
-				// ShowBG instance started in Awake.
-				StopCoroutine(ShowBG()) ;
+				StopCoroutine(showBG) ;
 			}
 			
 			StartCoroutine(UIGameMode.Show()) ;

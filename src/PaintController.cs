@@ -195,8 +195,8 @@ public class PaintController : UIItem
 	}
 	
 	/// <summary>
-	/// Hides all palettes and clears all toggles, even during a slide, since ForceHide ignores the
-	/// animating flag.
+	/// Hides all palettes and clears all toggles, even during a slide, since ForceHide does not wait
+	/// for a running one.
 	/// </summary>
 	public override void StartHiding()
 	{

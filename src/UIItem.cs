@@ -50,7 +50,7 @@ public abstract class UIItem : MonoBehaviour
 			StartShowing();
 			animating = true;			
 			float duration = 0;
-			while(transform.localPosition != showPosition)
+			while(animating && transform.localPosition != showPosition)
 			{
 				transform.localPosition = new Vector3(
 					Mathf.SmoothStep(transform.localPosition.x, showPosition.x, duration/showDuration),
@@ -72,7 +72,7 @@ public abstract class UIItem : MonoBehaviour
 			StartHiding();
 			animating = true;
 			float duration = 0;
-			while(transform.localPosition != startPosition)
+			while(animating && transform.localPosition != startPosition)
 			{
 				transform.localPosition = new Vector3(
 					Mathf.SmoothStep(transform.localPosition.x, startPosition.x, duration/hideDuration),
@@ -88,14 +88,15 @@ public abstract class UIItem : MonoBehaviour
 	
 	public IEnumerator ForceHide()
 	{
-		// StopCoroutine with a new enumerator instance does not stop the running ones; this slide
-		// still ends once duration/hideDuration reaches 1.
+		// StopCoroutine cannot reach a slide that another script started, so clearing animating
+		// ends a running Show or Hide at its next step, and a Show or Hide started later ends this one.
 		StopCoroutine(Show());
 		StopCoroutine(Hide());
+		animating = false;
 		
 		StartHiding();
 		float duration = 0;
-		while(transform.localPosition != startPosition)
+		while(!animating && transform.localPosition != startPosition)
 		{
 			transform.localPosition = new Vector3(
 				Mathf.SmoothStep(transform.localPosition.x, startPosition.x, duration/hideDuration),

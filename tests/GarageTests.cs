@@ -194,6 +194,16 @@ public class GarageTests {
 		Assert.Equal (Vector3.zero, GameObject.Find ("game_mode").transform.localPosition);
 		Play.Run ("send Garage(Clone) Back");
 		Play.Frames (40);
+		// Race clicked while the menu still slides in: Back brings the menu in again.
+		Play.Run ("send Garage(Clone) StartGame");
+		Play.Frames (5);
+		Play.Run ("send Garage(Clone) SetGameMode3");
+		Play.Frames (40);
+		Play.Run ("send Garage(Clone) Back");
+		Play.Frames (40);
+		Assert.Equal (Vector3.zero, GameObject.Find ("game_mode").transform.localPosition);
+		Play.Run ("send Garage(Clone) Back");
+		Play.Frames (40);
 		Play.Run ("key Escape");
 		Play.Frames (1);
 		Assert.True (Engine.quitRequested);

@@ -80,8 +80,8 @@ public class RaceTests {
 		Play.Drive (540);
 		Assert.False (game.busted);
 		Assert.InRange (game.sprPoliceBar.ClipRect.width, 0.8f, 1f);
-		Play.Drive (120);
-		Assert.True (game.busted);
+		DriveUntil (() => game.busted, 120);
+		Assert.InRange (PlayerPrefs.GetInt ("bestScoreEndless"), 100, game.carScript.transform.position.z);
 		Assert.True (game.txtBusted.activeSelf);
 		Play.Drive (120);
 		Assert.True (game.resultScreen.gameObject.activeInHierarchy);
@@ -107,6 +107,17 @@ public class RaceTests {
 		Assert.Equal (4, Play.Cars (game, WehicleType.OPPONENT).Count);
 		Play.Drive (300);
 		Assert.Equal ("1st", game.racePositionTxt.text);
+		// Traffic keeps out of the lanes where opponents stand at its spawn point, 96 past the
+		// camera's travel from its starting z of -10.
+		for (int n = 0; n < 600; n++) {
+			foreach (Wehicle car in Play.Cars (game, WehicleType.OPPONENT)) {
+				if (car.lane != 4) {
+					car.transform.position = new Vector3 (car.transform.position.x, car.transform.position.y, game.cameraTransform.position.z + 3 * game.segmentLength + 10);
+				}
+			}
+			Play.Drive (1);
+			Assert.All (Play.Cars (game, WehicleType.TRAFFIC), car => Assert.Contains (car.lane, new[] { 2, 4 }));
+		}
 
 		DriveUntil (() => game.resultScreen.gameObject.activeInHierarchy);
 		Play.Frames (60);
