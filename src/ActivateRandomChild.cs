@@ -14,7 +14,7 @@ public class ActivateRandomChild : MonoBehaviour
 	private void Awake()
 	{
 		childList = new List<Transform>();
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			childList.Add(item);
 			// Every child starts hidden, so only the chosen ones show.

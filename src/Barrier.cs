@@ -8,7 +8,7 @@ public class Barrier : MonoBehaviour
 	private void Awake()
 	{
 		children = new List<GameObject>();
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			children.Add(item.gameObject);
 		}
@@ -51,9 +51,9 @@ public class Barrier : MonoBehaviour
 	{
 		// Disables the barrier once it is a tenth of a segment behind the camera. With
 		// segmentLength 100 that is 10 units.
-		if (base.transform.position.z < X.i.gameScript.cameraTransform.position.z - X.i.gameScript.segmentLength * 0.1f)
+		if (transform.position.z < X.i.gameScript.cameraTransform.position.z - X.i.gameScript.segmentLength * 0.1f)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -20,13 +20,13 @@ public class BreakingSkid : MonoBehaviour
 
 	private void OnEnable()
 	{
-		lastPosition = base.transform.position;
+		lastPosition = transform.position;
 	}
 
 	private void Update()
 	{
 		// Exact position equality, so the slightest movement resets the idle timer.
-		if (base.transform.position == lastPosition)
+		if (transform.position == lastPosition)
 		{
 			inactiveDuration += Time.deltaTime;
 		}
@@ -48,7 +48,7 @@ public class BreakingSkid : MonoBehaviour
 		{
 			ResetTrail();
 		}
-		lastPosition = base.transform.position;
+		lastPosition = transform.position;
 		lastActivity = activeTrail;
 	}
 

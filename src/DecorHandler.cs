@@ -14,7 +14,7 @@ public class DecorHandler : MonoBehaviour
 
 	private void InitComponents()
 	{
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			if ((bool)item.gameObject.GetComponent<RandomDecor>())
 			{

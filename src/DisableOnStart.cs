@@ -5,7 +5,7 @@ public class DisableOnStart : MonoBehaviour
 	private void Awake()
 	{
 		// Awake runs only once, so after being switched on the object stays visible.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void Update()

@@ -38,18 +38,18 @@ public class Fkinpartika : MonoBehaviour
 	{
 		if (Input.GetKey(KeyCode.LeftArrow) || turnLeft)
 		{
-			base.transform.Rotate(0f, (0f - Time.unscaledDeltaTime) * 200f, 0f);
+			transform.Rotate(0f, (0f - Time.unscaledDeltaTime) * 200f, 0f);
 		}
 		if (Input.GetKey(KeyCode.RightArrow) || turnRight)
 		{
-			base.transform.Rotate(0f, Time.unscaledDeltaTime * 200f, 0f);
+			transform.Rotate(0f, Time.unscaledDeltaTime * 200f, 0f);
 		}
 		if (Input.GetKeyDown(KeyCode.Space))
 		{
 			eat = 50;
 		}
 		// A fixed step per frame: 0.3 × 60 fps gives 18 units/s.
-		base.transform.Translate(step, 0f, 0f);
+		transform.Translate(step, 0f, 0f);
 		m_System.Emit(1);
 	}
 
@@ -58,7 +58,7 @@ public class Fkinpartika : MonoBehaviour
 		// Lays out an initial body of 10 particles, each one step apart.
 		for (int i = 0; i < 10; i++)
 		{
-			base.transform.Translate(step, 0f, 0f);
+			transform.Translate(step, 0f, 0f);
 			m_System.Emit(1);
 		}
 		init = true;

@@ -12,32 +12,28 @@ public class ScoreFade : MonoBehaviour
 
 	private float speed = 2f;
 
-	public ScoreFade()
-	{
-	}
-
 	private void Awake()
 	{
-		this.alpha = base.GetComponent<tk2dAlphaControl>();
-		this.alpha.initLists();
+		alpha = GetComponent<tk2dAlphaControl>();
+		alpha.initLists();
 	}
 
 	private void OnEnable()
 	{
-		this.alpha.setAlpha(1f);
-		this.duration = 0f;
+		alpha.setAlpha(1f);
+		duration = 0f;
 	}
 
 	private void Update()
 	{
 		// Deactivating does not end this call; the lines below still run once more this frame.
-		if (this.duration > this.targetDuration)
+		if (duration > targetDuration)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 		// SmoothStep clamps t to 0..1, so alpha stays 0 once duration passes targetDuration.
-		this.alpha.setAlpha(Mathf.SmoothStep(1f, 0f, this.duration / this.targetDuration));
-		base.transform.Translate(0f, this.speed * Time.deltaTime, 0f);
-		this.duration += Time.deltaTime;
+		alpha.setAlpha(Mathf.SmoothStep(1f, 0f, duration / targetDuration));
+		transform.Translate(0f, speed * Time.deltaTime, 0f);
+		duration += Time.deltaTime;
 	}
 }
