@@ -16,7 +16,7 @@ public class DecorHandler : MonoBehaviour
 	{
 		foreach (Transform item in transform)
 		{
-			if ((bool)item.gameObject.GetComponent<RandomDecor>())
+			if (item.gameObject.GetComponent<RandomDecor>())
 			{
 				decorList.Add(item.gameObject.GetComponent<RandomDecor>());
 			}

@@ -38,7 +38,7 @@ public class Fkinpartika : MonoBehaviour
 	{
 		if (Input.GetKey(KeyCode.LeftArrow) || turnLeft)
 		{
-			transform.Rotate(0f, (0f - Time.unscaledDeltaTime) * 200f, 0f);
+			transform.Rotate(0f, -Time.unscaledDeltaTime * 200f, 0f);
 		}
 		if (Input.GetKey(KeyCode.RightArrow) || turnRight)
 		{
@@ -68,13 +68,13 @@ public class Fkinpartika : MonoBehaviour
 	{
 		int particles = m_System.GetParticles(m_Particles);
 		// The size grows with length. For example, 100 particles gives a size of 1.5.
-		size = 1f + (float)particles * 0.005f;
+		size = 1f + particles * 0.005f;
 		for (int i = 0; i < particles; i++)
 		{
 			// Lifetime follows a sawtooth with a period of 20. With 30 particles and i=0, a=1.5,
 			// giving 0.5.
-			float a = (float)(particles - i) * 0.05f;
-			a = 1f - Mathf.Abs(a - (float)(int)a);
+			float a = (particles - i) * 0.05f;
+			a = 1f - Mathf.Abs(a - (int)a);
 			m_Particles[i].lifetime = a;
 			m_Particles[i].startSize = size;
 		}

@@ -24,7 +24,7 @@ public class RandomTexture : MonoBehaviour {
 	void SetRandomTexture () {
 		// The integer Range excludes the upper bound, so every index can occur. An empty array
 		// throws.
-		material.SetTexture ("_MainTex", texture [(int)Random.Range (0, texture.Length)]);
+		material.SetTexture ("_MainTex", texture [Random.Range (0, texture.Length)]);
 		renderer.material = material;
 	}
 }

@@ -185,7 +185,7 @@ public class UpgradeController : UIItem
 		{
 			X.i.garageScript.Upgrade(0);
 			
-			speed = (int)(X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultSpeed + X.i.playerCars[X.i.garageScript.carSelected].upgradeSpeed);
+			speed = X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultSpeed + X.i.playerCars[X.i.garageScript.carSelected].upgradeSpeed;
 			PlayerPrefs.SetInt("playerCars["+X.i.garageScript.carSelected+"].upgradeSpeed", X.i.playerCars[X.i.garageScript.carSelected].upgradeSpeed);			
 			
 			X.i.garageScript.UpdatePrices();
@@ -199,8 +199,8 @@ public class UpgradeController : UIItem
 		{
 			X.i.garageScript.Upgrade(1);
 			
-			handling = (int)(X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultHandling
-			                                                   + X.i.playerCars[X.i.garageScript.carSelected].upgradeHandling);
+			handling = X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultHandling
+			                                                   + X.i.playerCars[X.i.garageScript.carSelected].upgradeHandling;
 			
 			PlayerPrefs.SetInt("playerCars["+X.i.garageScript.carSelected+"].upgradeHandling", X.i.playerCars[X.i.garageScript.carSelected].upgradeHandling);
 			X.i.garageScript.UpdatePrices();
@@ -216,7 +216,7 @@ public class UpgradeController : UIItem
 		{
 			X.i.garageScript.Upgrade(2);
 			
-			nitro = (int)(X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultNitro + X.i.playerCars[X.i.garageScript.carSelected].upgradeNitro);	
+			nitro = X.i.playerPrefabCars[X.i.garageScript.carSelected].defaultNitro + X.i.playerCars[X.i.garageScript.carSelected].upgradeNitro;	
 			
 			PlayerPrefs.SetInt("playerCars["+X.i.garageScript.carSelected+"].upgradeNitro", X.i.playerCars[X.i.garageScript.carSelected].upgradeNitro);			
 			
