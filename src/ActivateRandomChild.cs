@@ -14,11 +14,11 @@ public class ActivateRandomChild : MonoBehaviour
 	private void Awake()
 	{
 		childList = new List<Transform>();
-		foreach (Transform item in transform)
+		foreach (Transform child in transform)
 		{
-			childList.Add(item);
+			childList.Add(child);
 			// Every child starts hidden, so only the chosen ones show.
-			item.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 		ActivateRandom();
 	}
@@ -39,9 +39,8 @@ public class ActivateRandomChild : MonoBehaviour
 		}
 		foreach (Transform child in childList)
 		{
-			float num = Random.Range(0f, 1f);
 			// A float roll can equal 1, so a spawnChance of 1 always shows the child.
-			if (num <= spawnChance)
+			if (Random.Range(0f, 1f) <= spawnChance)
 			{
 				child.gameObject.SetActive(true);
 			}

@@ -8,9 +8,9 @@ public class Barrier : MonoBehaviour
 	private void Awake()
 	{
 		children = new List<GameObject>();
-		foreach (Transform item in transform)
+		foreach (Transform child in transform)
 		{
-			children.Add(item.gameObject);
+			children.Add(child.gameObject);
 		}
 	}
 

@@ -14,11 +14,11 @@ public class DecorHandler : MonoBehaviour
 
 	private void InitComponents()
 	{
-		foreach (Transform item in transform)
+		foreach (Transform child in transform)
 		{
-			if (item.gameObject.GetComponent<RandomDecor>())
+			if (child.gameObject.GetComponent<RandomDecor>())
 			{
-				decorList.Add(item.gameObject.GetComponent<RandomDecor>());
+				decorList.Add(child.gameObject.GetComponent<RandomDecor>());
 			}
 		}
 	}

@@ -71,11 +71,11 @@ public class Fkinpartika : MonoBehaviour
 		size = 1f + particles * 0.005f;
 		for (int i = 0; i < particles; i++)
 		{
-			// Lifetime follows a sawtooth with a period of 20. With 30 particles and i=0, a=1.5,
-			// giving 0.5.
-			float a = (particles - i) * 0.05f;
-			a = 1f - Mathf.Abs(a - (int)a);
-			m_Particles[i].lifetime = a;
+			// Lifetime follows a sawtooth with a period of 20. With 30 particles and i=0, 1.5 gives
+			// 0.5.
+			float lifetime = (particles - i) * 0.05f;
+			lifetime = 1f - Mathf.Abs(lifetime - (int)lifetime);
+			m_Particles[i].lifetime = lifetime;
 			m_Particles[i].startSize = size;
 		}
 		// For 50 frames no particle is dropped, so one emitted per frame grows the snake by 50.

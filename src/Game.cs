@@ -955,8 +955,7 @@ public class Game : MonoBehaviour {
 	/// 0.67 units/s. At zero or reverse speed the result is zero or negative.
 	/// </summary>
 	public float GetSteerCoef(){
-		float result = 0;
-		result = carScript.RB.velocity.z *3;
+		float result = carScript.RB.velocity.z *3;
 		if (result > maxSteer) {
 			result = maxSteer;
 		}

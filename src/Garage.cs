@@ -917,19 +917,19 @@ public class Garage : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// League numbers are 1-based, and arrays are indexed with _l - 1. A locked league with enough
-	/// coins does nothing and shows no dialog. The fee is saved to PlayerPrefs before the race
-	/// starts.
+	/// League numbers are 1-based, and arrays are indexed with league - 1. A locked league with
+	/// enough coins does nothing and shows no dialog. The fee is saved to PlayerPrefs before the
+	/// race starts.
 	/// </summary>
-	private void StartLeague(int _l)
+	private void StartLeague(int league)
 	{
-		if(X.i.coins >= X.i.entryFee[_l - 1])
+		if(X.i.coins >= X.i.entryFee[league - 1])
 		{
-			if(leagueUnlocked[_l - 1])
+			if(leagueUnlocked[league - 1])
 			{
-				X.i.coins -= X.i.entryFee[_l - 1] ;
+				X.i.coins -= X.i.entryFee[league - 1] ;
 				PlayerPrefs.SetInt("coins" , X.i.coins) ;
-				X.i.league = _l ;
+				X.i.league = league ;
 				// League races always use location 1.
 				SetLocation(1) ;
 			}
@@ -1107,44 +1107,44 @@ public class Garage : MonoBehaviour
 	public bool Upgrade(int part)
 	{
 		bool success = false ;
-		int price = 0 ;
+		int level = 0 ;
 		if(part == 0)
 		{
-			price = X.i.playerPrefabCars[carSelected].defaultSpeed + X.i.playerCars[carSelected].upgradeSpeed ;
-			if(price >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxSpeed)
+			level = X.i.playerPrefabCars[carSelected].defaultSpeed + X.i.playerCars[carSelected].upgradeSpeed ;
+			if(level >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxSpeed)
 			{
 				return false ;
 			}
-			if(X.i.coins >= X.i.upgradePrice[price])
+			if(X.i.coins >= X.i.upgradePrice[level])
 			{
-				X.i.coins -= X.i.upgradePrice[price] ;
+				X.i.coins -= X.i.upgradePrice[level] ;
 				X.i.playerCars[carSelected].upgradeSpeed ++ ;
 				Debug.Log("upgradespeed " + X.i.playerCars[carSelected].upgradeSpeed);
 				success = true ;
 			}
 		}else if(part == 1)
 		{
-			price = X.i.playerPrefabCars[carSelected].defaultHandling + X.i.playerCars[carSelected].upgradeHandling ;
-			if(price >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxHandling)
+			level = X.i.playerPrefabCars[carSelected].defaultHandling + X.i.playerCars[carSelected].upgradeHandling ;
+			if(level >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxHandling)
 			{
 				return false ;
 			}
-			if(X.i.coins >= X.i.upgradePrice[price])
+			if(X.i.coins >= X.i.upgradePrice[level])
 			{
-				X.i.coins -= X.i.upgradePrice[price] ;
+				X.i.coins -= X.i.upgradePrice[level] ;
 				X.i.playerCars[carSelected].upgradeHandling ++ ;
 				success = true ;
 			}
 		}else if(part == 2)
 		{
-			price = X.i.playerPrefabCars[carSelected].defaultNitro + X.i.playerCars[carSelected].upgradeNitro ;
-			if(price >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxNitro)
+			level = X.i.playerPrefabCars[carSelected].defaultNitro + X.i.playerCars[carSelected].upgradeNitro ;
+			if(level >= X.i.prefabCars[carSelected].GetComponent<PlayerCar>().maxNitro)
 			{
 				return false ;
 			}
-			if(X.i.coins >= X.i.upgradeNitroPrice[price])
+			if(X.i.coins >= X.i.upgradeNitroPrice[level])
 			{
-				X.i.coins -= X.i.upgradeNitroPrice[price] ;
+				X.i.coins -= X.i.upgradeNitroPrice[level] ;
 				X.i.playerCars[carSelected].upgradeNitro ++ ;
 				success = true ;
 			}

@@ -72,7 +72,7 @@ public class ResultScreen : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		InitValues();
-		RestTextMeshValues();
+		ResetTextMeshValues();
 		StartAnimations();
 	}
 	
@@ -148,7 +148,7 @@ public class ResultScreen : MonoBehaviour {
 		return result;
 	}
 	
-	void RestTextMeshValues() {
+	void ResetTextMeshValues() {
 		totalCoins.text = "0";
 		totalDistance.text = "0";
 	}
