@@ -194,7 +194,7 @@ public class Game : MonoBehaviour {
 		Application.targetFrameRate = 60;
 		PI2 = Mathf.PI / 2;
 		moveZ = 0;
-		player = Instantiate (playerCar [X.i.carSelected], new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+		player = Instantiate (playerCar [X.i.carSelected], Vector3.zero, Quaternion.identity) as GameObject;
 		player.transform.parent = transform;
 		carScript = player.GetComponent<PlayerCarLow> ();
 		playerSpeed = 0.2f;
@@ -398,7 +398,7 @@ public class Game : MonoBehaviour {
 			// draws on top.
 			raceProgressCarPositions [4].transform.Translate (0f, 0f, -0.051f);
 		}
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < opponentPoolSize; i++) {
 			if (opponentPool [i].transform.position.z < raceDistance) {
 				raceProgressCarPositions [i].transform.localPosition = Vector3.left * center + 
 					Vector3.right * (width * (opponentPool [i].transform.position.z / raceDistance));

@@ -9,8 +9,6 @@ using System.Collections.Generic;
 /// </summary>
 public class Garage : MonoBehaviour
 {
-	
-	// Fields
 	public Transform cameraT;
 	public GameObject[] tutorialObjects;
 	public GameObject carModel;
